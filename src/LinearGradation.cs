@@ -156,8 +156,8 @@ namespace Eltenix.WpfGradation
             cons[6] = new nicoAE.Plugin.Property.PointFProperty("終了点", new PointF(mediaSize.Width, mediaSize.Height / 2), float.MaxValue, float.MinValue, float.MaxValue, float.MinValue);
             cons[7] = new nicoAE.Plugin.Property.ColorProperty("終了色", Color.Black);
             cons[8] = new nicoAE.Plugin.Property.SingleProperty("終了不透明度", 100, 100, 0.0f);
-            cons[9] = new nicoAE.Plugin.Property.SelectableProperty("タイプ", gh_gradationTypeNameList, (int)GH_GradationType.LinearSimpleCorrect);
-            cons[10] = new nicoAE.Plugin.Property.SelectableProperty("拡散方法", gh_gradientSpreadNameList, (int)GH_LinearGradationSpreadMethod.Line);
+            cons[9] = new nicoAE.Plugin.Property.SelectableProperty("タイプ", gh_gradationTypeNameList, (int)GH_GradationType.線形);
+            cons[10] = new nicoAE.Plugin.Property.SelectableProperty("拡散方法", gh_gradientSpreadNameList, (int)GH_LinearGradationSpreadMethod.PtoP);
             // The default stroke width is twice the frame diagonal, so a stroke in any direction
             // covers the whole frame. For a 1920x1080 frame that is about 2 x 2202.9 = 4405.8.
             cons[11] = new nicoAE.Plugin.Property.SingleProperty("PtoP時の幅", (float)(Math.Sqrt(Math.Pow(mediaSize.Width, 2) + Math.Pow(mediaSize.Height, 2)) * 2), float.MaxValue, float.MinValue);
@@ -250,7 +250,7 @@ namespace Eltenix.WpfGradation
 
                     //線形グラデーションの場合***************************************************************
                     //グラデーションの方向が自由なのが特徴。
-                    if (gihi_gradationTypeInt == (int)GH_GradationType.LinearSimpleCorrect)
+                    if (gihi_gradationTypeInt == (int)GH_GradationType.線形)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -291,7 +291,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //余弦定理から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.CosineTriangle)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Sin波)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -361,7 +361,7 @@ namespace Eltenix.WpfGradation
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //直角三角形から滑らかに繋がる
                     //色反転
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.RightAngleTriangle)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.増加球面波)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -430,7 +430,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //直角三角形から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.RightAngleTriangle_R)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.減少球面波)
                     {
                         if (gh_phaseAngle == 0)
                         {
@@ -489,7 +489,7 @@ namespace Eltenix.WpfGradation
                     //線形gの逆  ********************************************************************************
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度全分割に対して始点と終点の色を設定しDefaultでSRgbLinearInterpolationで補完するグラデーション
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Sciatic)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.段階色)
                     {
                         // This type uses end minus start, so step i moves i/(n - 1) of the way
                         // from start to end.
@@ -558,7 +558,7 @@ namespace Eltenix.WpfGradation
                     //線形gの逆  ********************************************************************************
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Longitudinal)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.線形ループ)
                     {
                         // This is a symmetric pattern: start, end at the middle, then start again,
                         // so both ends of the gradient match.
@@ -640,7 +640,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　余弦定理から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.CosineTriangleDivide)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Sin波ループ)
                     {
                         double defaultX = 0.0;
                         if (gh_phaseAngle == 0)
@@ -710,7 +710,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　単体正弦波(2PI以下)で滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.OneSinglePeriod)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.球面波ループ)
                     {
                         double defaultX = 0.0;
                         if (gh_phaseAngle == 0)
@@ -765,7 +765,7 @@ namespace Eltenix.WpfGradation
                             linearGradientBrush.GradientStops.Add(new GradientStop(setColor2, 0));
                             linearGradientBrush.GradientStops.Add(new GradientStop(setColor2, 1));
                         }
-                        // As with the cosine-divide type, this adds an end-colour stop half a turn
+                        // As with the Sin波ループ type, this adds an end-colour stop half a turn
                         // from the phase.
                         defaultX = gh_phaseAngle + 180; ;
                         if (defaultX < 0)
@@ -781,7 +781,7 @@ namespace Eltenix.WpfGradation
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　正・逆弦曲線の起点と終点を0でつないだグラデーション
                     //2Pi以内の波
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.PeriodLoop)
+                    else if (gihi_gradationTypeInt == (int)GH_GradationType.段階色ループ)
                     {
                         // The pattern steps from start to end in n - 1 steps and back in n - 1
                         // steps, plus half-width stops at each end. For example, n = 10 gives (10
@@ -961,11 +961,11 @@ namespace Eltenix.WpfGradation
                     ctx.DrawImage(wpfCachedImage, new WpfRect(0, 0, image.Width, image.Height));
 
                     // The stored index is compared against the custom spread enum. Any value other
-                    // than Line is a fill spread mode, and its name is parsed as a WPF
+                    // than PtoP is a fill spread mode, and its name is parsed as a WPF
                     // GradientSpreadMethod, so those names must match WPF's.
                     switch (gh_gradientSpreadInt)
                     {
-                        case ((int)GH_LinearGradationSpreadMethod.Line):
+                        case ((int)GH_LinearGradationSpreadMethod.PtoP):
                             // A stroke between the two points always uses the Pad spread mode,
                             // taken by name from the list at Pad's index.
                             linearGradientBrush.SpreadMethod = (GradientSpreadMethod)Enum.Parse(typeof(GradientSpreadMethod), gh_gradientSpreadNameList[(int)GH_LinearGradationSpreadMethod.Pad]);

@@ -110,7 +110,7 @@ namespace Eltenix.WpfGradation
         {
             get
             {
-                return MediaType.IMAGE | MediaType.VIDEO;
+                return MediaType.Image | MediaType.Video;
             }
         }
 
@@ -152,8 +152,8 @@ namespace Eltenix.WpfGradation
                 new SingleProperty("開始不透明度",100.0f,100.0f,0.0f),
                 new ColorProperty("終了色",Color.Black),
                 new SingleProperty("終了不透明度",100.0f,100.0f,0.0f),
-                new SelectableProperty("タイプ",gh_gradationTypeNameList,(int)GH_GradationType.白黒色相回転2),
-                new SelectableProperty("拡散方法",gh_gradientSpreadNameList,(int)GH_RadialGradationSpreadMethod.円形),
+                new SelectableProperty("タイプ",gh_gradationTypeNameList,(int)GH_GradationType.線形),
+                new SelectableProperty("拡散方法",gh_gradientSpreadNameList,(int)GH_RadialGradationSpreadMethod.Ellipse),
                 new Int32Property("分割数",10,100,2),
                 new SelectableProperty("色補間モード",colorInterpolationNameList,(int)Media.ColorInterpolationMode.SRgbLinearInterpolation)
             };
@@ -252,7 +252,7 @@ namespace Eltenix.WpfGradation
                         // The two end colours meet in a hard edge at AngleD/360. The colour at
                         // offsets 0 and 1 is the linear mix at (360-AngleD)/360, so the ring wraps
                         // without a jump.
-                        case GH_GradationType.白黒色相回転2:
+                        case GH_GradationType.線形:
                             AngleD = Angle;
                             // The phase is treated as degrees. One added 360 brings a negative
                             // phase above -360 into 0..360. For example, -90 becomes 270 and gives
@@ -300,7 +300,7 @@ namespace Eltenix.WpfGradation
                         // (cos(pi*i/Division)+1)/2 goes from 1 down to 0, so offset 0 is the start
                         // colour and offset 1 the end colour. For example, with Division 10 and i
                         // 5, cos(pi/2)+1 = 1, which gives the half mix.
-                        case GH_GradationType.変化コサイン:
+                        case GH_GradationType.Sin波:
                             AngleD = Angle;
 
                             if (AngleD < 0)
@@ -388,7 +388,7 @@ namespace Eltenix.WpfGradation
                         // Stops follow a quarter circle, sqrt(1-(num-1)^2), rising from 0 at the
                         // centre to 1 at the radius. For example, num 0.5 gives about 0.866, so
                         // the colour passes the midpoint early.
-                        case GH_GradationType.単純:
+                        case GH_GradationType.増加球面波:
                             // These differences are end minus start, the reverse of the default,
                             // so the colour is built as start plus a share.
                             mRed = End.R - Start.R;
@@ -463,7 +463,7 @@ namespace Eltenix.WpfGradation
                         // Stops follow the mirrored quarter circle sqrt(1-num^2), from 1 at the
                         // centre to 0 at the radius. The share is applied to end with the default
                         // start-minus-end differences, so the centre is the start colour.
-                        case GH_GradationType.単純反転:
+                        case GH_GradationType.減少球面波:
                             if (Angle == 0)//分割グラデーション用 
                             {
                                 for (int i = 0; i <= Division; i++)
@@ -529,7 +529,7 @@ namespace Eltenix.WpfGradation
                         // [i/Division, (i+1)/Division] with two equal stops, so the bands have
                         // hard edges. For example, with Division 10, band 0 is the start colour
                         // and band 9 the end colour.
-                        case GH_GradationType.単純色相回転:
+                        case GH_GradationType.段階色:
                             mRed = End.R - Start.R;
                             mGreen = End.G - Start.G;
                             mBlue = End.B - Start.B;
@@ -610,7 +610,7 @@ namespace Eltenix.WpfGradation
                             break;
                         // With no phase: start at the centre, end at the middle and start again at
                         // the radius.
-                        case GH_GradationType.三重:
+                        case GH_GradationType.線形ループ:
                             if (Angle == 0)
                             {
                                 RG.GradientStops.Add(new Media.GradientStop(
@@ -687,7 +687,7 @@ namespace Eltenix.WpfGradation
                         // This uses the default start-minus-end differences from above.
                         // (cos(2*pi*i/Division)+1)/2 runs 1, 0, 1 over the radius, so the order is
                         // start, end, start.
-                        case GH_GradationType.四重:
+                        case GH_GradationType.Sin波ループ:
                             if (Angle == 0)
                             {
                                 for (int i = 0; i <= Division; i++)
@@ -771,7 +771,7 @@ namespace Eltenix.WpfGradation
                             break;
                         // Stops follow getKyumenLoopY, which is 1 at the centre, 0 at mid radius
                         // and 1 again at the edge, applied as end plus a share of start minus end.
-                        case GH_GradationType.四重外部グラデーション:
+                        case GH_GradationType.球面波ループ:
                             if (Angle == 0)
                             {
                                 for (int i = 0; i <= Division; i++)
@@ -830,7 +830,7 @@ namespace Eltenix.WpfGradation
                                 RG.GradientStops.Add(new Media.GradientStop(mColor, 1));
                             }
 
-                            // As in the four-step type, an end stop is added half a cycle from the
+                            // As in the Sin波ループ type, an end stop is added half a cycle from the
                             // phase.
                             AngleD = Angle + 180;
 
@@ -852,8 +852,8 @@ namespace Eltenix.WpfGradation
                         // end hold the start colour, the middle runs start to end and then back
                         // toward start. For example, Division 10 gives 18 bands, and the end
                         // colour is reached at i = 9.
-                        case GH_GradationType.疑似色相回転:
-                            //ここから計算式が変わり単純色相回転の亜種的なものになる
+                        case GH_GradationType.段階色ループ:
+                            //ここから計算式が変わり段階色の亜種的なものになる
                             int multipleNumber = (Division - 2) * 2 + 2;//これを配列の数にする
                             mRed = End.R - Start.R;
                             mGreen = End.G - Start.G;
@@ -1078,7 +1078,7 @@ namespace Eltenix.WpfGradation
                     // radius come from the spread setting.
                     switch (GradientSpreadMethod)
                     {
-                        case (int)GH_RadialGradationSpreadMethod.円形:
+                        case (int)GH_RadialGradationSpreadMethod.Ellipse:
                             // Enum.Parse needs the name at index 0 of the plug-in's spread enum to
                             // also be a Media.GradientSpreadMethod name. Any other name throws
                             // ArgumentException.

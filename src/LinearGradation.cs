@@ -142,8 +142,8 @@ namespace Eltenix.WpfGradation
         //その時は下のProcessingImageで定義している各プロパティの取得方法も変更する必要がある。
         public IEffectProperty[] GetDefaultProperty()
         {
-            // The Int32Property range keeps 分割数 between 1 and 100. Several types divide by it, and
-            // some divide by 分割数 - 1.
+            // The Int32Property range keeps 分割数 between 2 and 100. Several types divide by it, and
+            // some divide by 分割数 - 1, which the minimum of 2 keeps from being zero.
             IEffectProperty[] cons = new IEffectProperty[14];
             cons[0] = new nicoAE.Plugin.Property.BooleanProperty("有効", false);
             cons[1] = new nicoAE.Plugin.Property.RadianFProperty("位相", 0, 0f);
@@ -161,7 +161,7 @@ namespace Eltenix.WpfGradation
             // The default stroke width is twice the frame diagonal, so a stroke in any direction
             // covers the whole frame. For a 1920x1080 frame that is about 2 x 2202.9 = 4405.8.
             cons[11] = new nicoAE.Plugin.Property.SingleProperty("PtoP時の幅", (float)(Math.Sqrt(Math.Pow(mediaSize.Width, 2) + Math.Pow(mediaSize.Height, 2)) * 2), float.MaxValue, float.MinValue);
-            cons[12] = new nicoAE.Plugin.Property.Int32Property("分割数", 10, 100, 1);
+            cons[12] = new nicoAE.Plugin.Property.Int32Property("分割数", 10, 100, 2);
             cons[13] = new nicoAE.Plugin.Property.SelectableProperty("色補間モード", colorInterpolationNameList, (int)WpfColorInterpolationMode.SRgbLinearInterpolation);
             return cons;
         }

@@ -948,9 +948,9 @@ namespace Eltenix.WpfGradation
                         }
                     }
 
-                    // The bitmap is locked as 32bpp ARGB. The row size is then width x 4 bytes,
-                    // which is what the buffer sizes below assume.
-                    var bitmapData = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    // The bitmap is locked as 32bpp premultiplied ARGB, the layout of Pbgra32. The
+                    // row size is then width x 4 bytes, which is what the buffer sizes below assume.
+                    var bitmapData = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
                     // The source frame is read into a WPF bitmap so it can be drawn underneath the
                     // gradient. BitmapSource.Create reads the buffer during the call.
                     var wpfCachedImage = (WpfImaging.CachedBitmap)WpfImaging.BitmapSource.Create(image.Width, image.Height, graphics.DpiX, graphics.DpiY, System.Windows.Media.PixelFormats.Pbgra32, null, bitmapData.Scan0, (image.Width * image.Height * 4), bitmapData.Stride);

@@ -1056,10 +1056,10 @@ namespace Eltenix.WpfGradation
                     // The lock stays open until UnlockBits below. The same Scan0 is first read as
                     // the background and then overwritten with the rendered result, so both steps
                     // must happen inside this lock.
-                    ImageData bitmaplock = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLock.ReadWrite, ImageFormat.Format32bppArgb);
+                    ImageData bitmaplock = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLock.ReadWrite, ImageFormat.Format32bppPArgb);
 
-                    // BitmapSource.Create is given the locked GDI+ buffer as Pbgra32, so the
-                    // frame's premultiplied BGRA bytes are read as they lie. The buffer size
+                    // BitmapSource.Create is given the locked GDI+ buffer as Pbgra32. The lock is
+                    // premultiplied, so the frame's BGRA bytes are read as they lie. The buffer size
                     // width*height*4 assumes the stride is exactly width*4, which is what a 32bpp
                     // lock gives.
                     Media.Imaging.CachedBitmap bitmap = (Media.Imaging.CachedBitmap)Media.Imaging.BitmapSource.Create(

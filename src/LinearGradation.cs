@@ -986,9 +986,9 @@ namespace Eltenix.WpfGradation
                     // not committed.
                     ctx.Close();
 
-                    // Rendering uses the same size and DPI as the source, so the pixels map one to
-                    // one.
-                    var render = new WpfImaging.RenderTargetBitmap(image.Width, image.Height, graphics.DpiX, graphics.DpiY, System.Windows.Media.PixelFormats.Pbgra32);
+                    // Rendering uses the same size as the source at 96 DPI, where one unit is one
+                    // pixel, so the pixels map one to one whatever the source's DPI.
+                    var render = new WpfImaging.RenderTargetBitmap(image.Width, image.Height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
                     render.Render(drawingVisual);
                     var ptr = bitmapData.Scan0;
                     int bitmapStride = bitmapData.Stride;

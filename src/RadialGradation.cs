@@ -1096,9 +1096,10 @@ namespace Eltenix.WpfGradation
 
                     dc.Close();//DraingContentのClose()
 
-                    // The target uses the same size, DPI and pixel format as the source. At any
-                    // other DPI the rendered visual would be scaled against the frame.
-                    Media.Imaging.RenderTargetBitmap rtb = new Media.Imaging.RenderTargetBitmap(image.Width, image.Height, g_before.DpiX, g_before.DpiY, Media.PixelFormats.Pbgra32);
+                    // The target uses the same size and pixel format as the source at 96 DPI, where
+                    // one unit is one pixel. At any other DPI the rendered visual would be scaled
+                    // against the frame.
+                    Media.Imaging.RenderTargetBitmap rtb = new Media.Imaging.RenderTargetBitmap(image.Width, image.Height, 96, 96, Media.PixelFormats.Pbgra32);
                     rtb.Render(drawingVisual);
                     IntPtr pixelPtr = bitmaplock.Scan0;
                     int bitmapSize = (image.Width * image.Height) * 4;

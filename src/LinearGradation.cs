@@ -207,7 +207,7 @@ namespace Eltenix.WpfGradation
             float gh_endOpacity = ((nicoAE.Plugin.Property.SingleProperty)property[dic["終了不透明度"]]).TypeSafeValue;
             //列挙型の値はint型で設定されている場合がある。
             //SelectablePropertyのTypeSafeValueはint型として値を返します。
-            int gihi_gradationTypeInt = ((nicoAE.Plugin.Property.SelectableProperty)property[dic["タイプ"]]).TypeSafeValue;
+            int gh_gradationTypeInt = ((nicoAE.Plugin.Property.SelectableProperty)property[dic["タイプ"]]).TypeSafeValue;
             // This is an index into gh_gradientSpreadNameList, not a WPF GradientSpreadMethod
             // value. It is converted by name further down.
             int gh_gradientSpreadInt = ((nicoAE.Plugin.Property.SelectableProperty)property[dic["拡散方法"]]).TypeSafeValue;
@@ -250,7 +250,7 @@ namespace Eltenix.WpfGradation
 
                     //線形グラデーションの場合***************************************************************
                     //グラデーションの方向が自由なのが特徴。
-                    if (gihi_gradationTypeInt == (int)GH_GradationType.線形)
+                    if (gh_gradationTypeInt == (int)GH_GradationType.線形)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -291,7 +291,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //余弦定理から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Sin波)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.Sin波)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -361,7 +361,7 @@ namespace Eltenix.WpfGradation
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //直角三角形から滑らかに繋がる
                     //色反転
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.増加球面波)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.増加球面波)
                     {
                         WpfColor setColor = WpfColors.Black;
                         double defaultX = 0.0;
@@ -430,7 +430,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //直角三角形から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.減少球面波)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.減少球面波)
                     {
                         if (gh_phaseAngle == 0)
                         {
@@ -489,7 +489,7 @@ namespace Eltenix.WpfGradation
                     //線形gの逆  ********************************************************************************
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度全分割に対して始点と終点の色を設定しDefaultでSRgbLinearInterpolationで補完するグラデーション
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.段階色)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.段階色)
                     {
                         // This type uses end minus start, so step i moves i/(n - 1) of the way
                         // from start to end.
@@ -558,7 +558,7 @@ namespace Eltenix.WpfGradation
                     //線形gの逆  ********************************************************************************
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.線形ループ)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.線形ループ)
                     {
                         // This is a symmetric pattern: start, end at the middle, then start again,
                         // so both ends of the gradient match.
@@ -640,7 +640,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　余弦定理から滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.Sin波ループ)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.Sin波ループ)
                     {
                         double defaultX = 0.0;
                         if (gh_phaseAngle == 0)
@@ -710,7 +710,7 @@ namespace Eltenix.WpfGradation
                     //グラデーションの方向が自由なのが特徴。
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　単体正弦波(2PI以下)で滑らかに繋がる
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.球面波ループ)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.球面波ループ)
                     {
                         double defaultX = 0.0;
                         if (gh_phaseAngle == 0)
@@ -781,7 +781,7 @@ namespace Eltenix.WpfGradation
                     //ユーザー指定の角度にアーチ状の滑らかに始点と終点に繋がるグラデーション
                     //分割　正・逆弦曲線の起点と終点を0でつないだグラデーション
                     //2Pi以内の波
-                    else if (gihi_gradationTypeInt == (int)GH_GradationType.段階色ループ)
+                    else if (gh_gradationTypeInt == (int)GH_GradationType.段階色ループ)
                     {
                         // The pattern steps from start to end in n - 1 steps and back in n - 1
                         // steps, plus half-width stops at each end. For example, n = 10 gives (10

@@ -195,8 +195,8 @@ namespace Eltenix.WpfGradation
             float scaleY = ((SizeFProperty)property[propertydict["サイズ"]]).Height;
             float posX = ((PointFProperty)property[propertydict["位置"]]).X;
             float posY = ((PointFProperty)property[propertydict["位置"]]).Y;
-            float sizeOfsetX = ((PointFProperty)property[propertydict["開始点Offset"]]).X;
-            float sizeOfsetY = ((PointFProperty)property[propertydict["開始点Offset"]]).Y;
+            float startOffsetX = ((PointFProperty)property[propertydict["開始点Offset"]]).X;
+            float startOffsetY = ((PointFProperty)property[propertydict["開始点Offset"]]).Y;
             Color Start = ((ColorProperty)property[propertydict["開始色"]]).TypeSafeValue;
             float Startop = ((SingleProperty)property[propertydict["開始不透明度"]]).TypeSafeValue;
             Color End = ((ColorProperty)property[propertydict["終了色"]]).TypeSafeValue;
@@ -235,7 +235,7 @@ namespace Eltenix.WpfGradation
                     RG.RadiusY = scaleY / 2;
                     // The focal point is the centre plus the offset, so an offset of (0,0) gives a
                     // symmetric gradient.
-                    RG.GradientOrigin = new DPoint(posX + sizeOfsetX, posY + sizeOfsetY);
+                    RG.GradientOrigin = new DPoint(posX + startOffsetX, posY + startOffsetY);
 
                     double mRed = Start.R - End.R;
                     double mGreen = Start.G - End.G;

@@ -697,7 +697,7 @@ namespace Eltenix.WpfGradation
                         // This adds an end-colour stop half a turn from the phase, where the cycle
                         // reaches its end colour. The range check keeps the angle between 0 and
                         // 360.
-                        defaultX = gh_phaseAngle + 180; ;
+                        defaultX = gh_phaseAngle + 180;
                         if (defaultX < 0)
                             defaultX += 360;
                         if (defaultX > 360)
@@ -767,7 +767,7 @@ namespace Eltenix.WpfGradation
                         }
                         // As with the Sin波ループ type, this adds an end-colour stop half a turn
                         // from the phase.
-                        defaultX = gh_phaseAngle + 180; ;
+                        defaultX = gh_phaseAngle + 180;
                         if (defaultX < 0)
                             defaultX += 360;
                         if (defaultX > 360)
@@ -953,7 +953,7 @@ namespace Eltenix.WpfGradation
                     var bitmapData = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
                     // The source frame is read into a WPF bitmap so it can be drawn underneath the
                     // gradient. BitmapSource.Create reads the buffer during the call.
-                    var wpfCachedImage = (WpfImaging.CachedBitmap)WpfImaging.BitmapSource.Create(image.Width, image.Height, graphics.DpiX, graphics.DpiY, System.Windows.Media.PixelFormats.Pbgra32, null, bitmapData.Scan0, (image.Width * image.Height * 4), bitmapData.Stride);
+                    var wpfCachedImage = WpfImaging.BitmapSource.Create(image.Width, image.Height, graphics.DpiX, graphics.DpiY, System.Windows.Media.PixelFormats.Pbgra32, null, bitmapData.Scan0, (image.Width * image.Height * 4), bitmapData.Stride);
                     var drawingVisual = new WpfDrawingVisual();
                     var ctx = drawingVisual.RenderOpen();
                     // The original frame is drawn first, so the gradient is composited over it
@@ -991,7 +991,6 @@ namespace Eltenix.WpfGradation
                     var render = new WpfImaging.RenderTargetBitmap(image.Width, image.Height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
                     render.Render(drawingVisual);
                     var ptr = bitmapData.Scan0;
-                    int bitmapStride = bitmapData.Stride;
                     int bufferSize = image.Width * image.Height * 4;
                     byte[] bufferBytes = new byte[bufferSize];
                     // The buffer is written back into the still-locked source bitmap. The bitmap

@@ -340,7 +340,7 @@ namespace Eltenix.WpfGradation
                             {
                                 // This end-colour stop at the shifted zero point gives the cycle
                                 // its hard restart edge.
-                                num = (double)AngleD / 360;
+                                num = AngleD / 360;
                                 mColor = Media.Color.FromArgb((byte)Math.Round(Endop * 2.55), End.R, End.G, End.B);
                                 RG.GradientStops.Add(new Media.GradientStop(mColor, num));
 
@@ -422,7 +422,7 @@ namespace Eltenix.WpfGradation
                                     AngleD += 360;
                                 }
 
-                                num = (double)AngleD / 360;
+                                num = AngleD / 360;
                                 mColor = Media.Color.FromArgb((byte)Math.Round(Endop * 2.55), End.R, End.G, End.B);
                                 RG.GradientStops.Add(new Media.GradientStop(mColor, num));
 
@@ -489,7 +489,7 @@ namespace Eltenix.WpfGradation
                                     AngleD += 360;
                                 }
 
-                                num = (double)AngleD / 360;
+                                num = AngleD / 360;
                                 mColor = Media.Color.FromArgb((byte)Math.Round(Endop * 2.55), End.R, End.G, End.B);
                                 RG.GradientStops.Add(new Media.GradientStop(mColor, num));
 
@@ -548,9 +548,9 @@ namespace Eltenix.WpfGradation
                                         (byte)Math.Round(Start.G + (mGreen) * num),
                                         (byte)Math.Round(Start.B + (mBlue) * num));
 
-                                    num = (1d / Division * (double)i);
+                                    num = (1d / Division * i);
                                     RG.GradientStops.Add(new Media.GradientStop(mColor, num));
-                                    num = (1d / Division * (double)(i + 1));
+                                    num = (1d / Division * (i + 1));
                                     RG.GradientStops.Add(new Media.GradientStop(mColor, num));
                                 }
                             }
@@ -576,8 +576,8 @@ namespace Eltenix.WpfGradation
                                         (byte)Math.Round(Start.G + (mGreen) * num),
                                         (byte)Math.Round(Start.B + (mBlue) * num));
 
-                                    num = (1d / Division * (double)i) + (AngleD / 360);
-                                    double num2 = (1d / Division * (double)(i + 1)) + (AngleD / 360);
+                                    num = (1d / Division * i) + (AngleD / 360);
+                                    double num2 = (1d / Division * (i + 1)) + (AngleD / 360);
 
                                     // A band that straddles offset 1 after the shift gets a stop
                                     // at 1 and, unless it ends exactly on 1, a stop at 0. That way
@@ -882,7 +882,7 @@ namespace Eltenix.WpfGradation
 
                                     // Band i is centred on i/multipleNumber, spanning half a band
                                     // either side.
-                                    num = (1d / multipleNumber * (i - 0.5)); ;
+                                    num = (1d / multipleNumber * (i - 0.5));
                                     RG.GradientStops.Add(new Media.GradientStop(mColor, num));
                                     double num2 = (1d / multipleNumber * (i + 0.5));
                                     RG.GradientStops.Add(new Media.GradientStop(mColor, num2));
@@ -1062,7 +1062,7 @@ namespace Eltenix.WpfGradation
                     // premultiplied, so the frame's BGRA bytes are read as they lie. The buffer size
                     // width*height*4 assumes the stride is exactly width*4, which is what a 32bpp
                     // lock gives.
-                    Media.Imaging.CachedBitmap bitmap = (Media.Imaging.CachedBitmap)Media.Imaging.BitmapSource.Create(
+                    Media.Imaging.BitmapSource bitmap = Media.Imaging.BitmapSource.Create(
                         image.Width, image.Height, g_before.DpiX, g_before.DpiY,
                         Media.PixelFormats.Pbgra32, null, bitmaplock.Scan0, image.Width * image.Height * 4, bitmaplock.Stride);
 
@@ -1086,7 +1086,7 @@ namespace Eltenix.WpfGradation
                             dc.DrawEllipse(RG, null, new DPoint(posX, posY), (scaleX / 2), (scaleY / 2));
                             break;
                         default:
-                            dc.DrawRectangle(RG, null, new Media.RectangleGeometry(new System.Windows.Rect(0, 0, image.Width, image.Height)).Rect);
+                            dc.DrawRectangle(RG, null, new System.Windows.Rect(0, 0, image.Width, image.Height));
                             // The selected index is turned back into a name and parsed as a WPF
                             // spread method, so the plug-in's enum names past index 0 must match
                             // WPF names exactly.

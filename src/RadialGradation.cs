@@ -1082,7 +1082,7 @@ namespace Eltenix.WpfGradation
                             // Enum.Parse needs the name at index 0 of the plug-in's spread enum to
                             // also be a Media.GradientSpreadMethod name. Any other name throws
                             // ArgumentException.
-                            RG.SpreadMethod = (Media.GradientSpreadMethod)Enum.Parse(typeof(Media.GradientSpreadMethod), gh_gradientSpreadNameList[0]);
+                            RG.SpreadMethod = (Media.GradientSpreadMethod)Enum.Parse(typeof(Media.GradientSpreadMethod), gh_gradientSpreadNameList[(int)GH_RadialGradationSpreadMethod.Pad]);
                             dc.DrawEllipse(RG, null, new DPoint(posX, posY), (scaleX / 2), (scaleY / 2));
                             break;
                         default:
